@@ -11,7 +11,9 @@ public class BlockController : MonoBehaviour
 	public bool isIndestructible = false;	// is the block indestructible? (e.g. stone block)
 
 	public void ChangeColor(){
-	
+		// Each hit that the block survives darkens it, so its colour shows the damage.
+		Renderer blockRenderer = GetComponent<Renderer>();
+		blockRenderer.material.color = Color.Lerp(blockRenderer.material.color, Color.black, 0.3f);
 	}
 
 	public void Explode()

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityScript.Lang;
 
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class GUISettingss : MonoBehaviour {
@@ -139,7 +138,7 @@ public class GUISettingss : MonoBehaviour {
 				if (Application.platform == RuntimePlatform.WindowsPlayer)
 					Application.OpenURL("http://www.downloads-host.example/CrazyToad/downloads/Windows/CrazyToad.zip");
 				if (Application.platform == RuntimePlatform.LinuxPlayer)
-					Boo.Lang.Builtins.shell("xdg-open","http://www.downloads-host.example/CrazyToad/downloads/Linux/CrazyToad.zip");
+					Shell.shell("xdg-open","http://www.downloads-host.example/CrazyToad/downloads/Linux/CrazyToad.zip");
 	            
 	        }
 		}
