@@ -78,13 +78,12 @@ namespace UnityEngine
 		{
 			Time.time = (float)(frame * (double)FrameTime);
 			Time.deltaTime = FrameTime;
-			List<MonoBehaviour> unstarted;
-			while ((unstarted = Behaviours().Where(m => !m.started).ToList()).Count > 0)
-				foreach (MonoBehaviour m in unstarted) { m.started = true; Send(m, "Start"); }
+			StartNew();
 			List<MonoBehaviour> all = Behaviours().ToList();
 			foreach (MonoBehaviour m in all) Send(m, "Update");
 			foreach (Routine r in routines.ToList()) if (Ready(r)) Step(r);
 			foreach (Animation a in Components<Animation>()) a.Advance(Time.deltaTime);
+			StartNew();
 			Physics.Contacts();
 			foreach (MonoBehaviour m in all) Send(m, "LateUpdate");
 			GUI.BeginFrame();
@@ -95,6 +94,14 @@ namespace UnityEngine
 			if (levelToLoad != null) { string name = levelToLoad; levelToLoad = null; LoadScene(name); }
 			Input.EndFrame();
 			frame++;
+		}
+
+		// Start comes before a behaviour's first Update and before any physics message, as in Unity.
+		static void StartNew()
+		{
+			List<MonoBehaviour> unstarted;
+			while ((unstarted = Behaviours().Where(m => !m.started).ToList()).Count > 0)
+				foreach (MonoBehaviour m in unstarted) { m.started = true; Send(m, "Start"); }
 		}
 
 		/// <summary>Runs frames until the given seconds of game time have passed.</summary>
