@@ -138,7 +138,7 @@ public static class Scenes
 	{
 		GameObject gnome = Obj("Gnome");
 		Animate(gnome, "Walking", "Idle 1 (principal)", "Idle 2", "Idle 3", "Idle 4", "Boing");
-		Box(Obj("HONGO", 0, 2, 0, gnome), 5, 1, 4);
+		Box(Obj("HONGO", 0, 0, 0, gnome), 5, 1, 4).center = new Vector3(0, 2, 0);
 		return Host.Prefab(gnome);
 	}
 

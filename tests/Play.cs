@@ -29,11 +29,12 @@ static class Play
 		Host.soundStarted = (source, clip) => Sounds.Add(clip.name);
 	}
 
-	/// <summary>Starts a run with the named scene loaded, on the given platform.</summary>
-	public static void Start(string scene, RuntimePlatform platform = RuntimePlatform.LinuxPlayer)
+	/// <summary>Starts a run with the named scene loaded, on the given platform, after the setup given.</summary>
+	public static void Start(string scene, RuntimePlatform platform = RuntimePlatform.LinuxPlayer, Action setup = null)
 	{
 		foreach (var saved in statics) saved.Key.SetValue(null, saved.Value);
 		Application.platform = platform;
+		setup?.Invoke();
 		Sounds.Clear();
 		Host.Reset();
 		Host.LoadScene(scene);
