@@ -92,13 +92,14 @@ namespace UnityEngine
 		internal static void Contacts()
 		{
 			List<Collider> colliders = Host.Components<Collider>().ToList();
+			bool[] body = colliders.Select(c => c.HasBody()).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			var events = new List<Action>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider a = colliders[i], b = colliders[j];
-					if (!a.HasBody() && !b.HasBody()) continue;
+					if (!body[i] && !body[j]) continue;
 					a.Bounds(out Vector3 amin, out Vector3 amax);
 					b.Bounds(out Vector3 bmin, out Vector3 bmax);
 					int axis = 0;
