@@ -84,7 +84,8 @@ public class Analytiks : MonoBehaviour
 		}
 		if (Application.platform == RuntimePlatform.LinuxPlayer)
 		{
-			logspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/"+gameName+"/Logs";
+			// The home folder: on .NET under Linux, Personal is the documents folder, which may not exist.
+			logspath = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile)+"/Library/Application Support/quabeTix Games/"+gameName+"/Logs";
 			if (!Directory.Exists(logspath))
 			{
 				Directory.CreateDirectory(logspath);
