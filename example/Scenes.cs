@@ -227,7 +227,7 @@ public static class Scenes
 		controller.speed = 1;
 		controller.rotSpeed = 360;
 		GameObject collider = Obj("SpiderCollider", 0, 0, 0, spider);
-		Box(collider, 2, 1, 2);
+		Box(collider, 1.6f, 1, 2);
 		collider.AddComponent<SpiderColliderController>();
 		return Host.Prefab(spider);
 	}

@@ -275,7 +275,7 @@ public class EnemyController : MonoBehaviour
 								isLeft = !isLeft;
 							}
 						}else{ // E is moving to the left
-							if(transform.position.x >= 14.5){
+							if(transform.position.x <= -14.5){
 								if(isReadyToClimb){
 									isClimbing = true;
 									isRotating = true;
@@ -295,7 +295,7 @@ public class EnemyController : MonoBehaviour
 								isLeft = !isLeft;
 							}
 						}else{ // E is moving to the right
-							if(transform.position.x > -14.5){
+							if(transform.position.x >= 14.5){
 								if(isReadyToClimb){
 									isClimbing = true;
 									isRotating = true;
