@@ -183,26 +183,22 @@ public static class Scenes
 		return Host.Prefab(toad);
 	}
 
-	static GameObject Block(string name, int lives)
+	// A block prefab: what it looks like, its explosion and its box, with the controller given.
+	static GameObject Block<T>(string name, System.Action<T> setup) where T : Component, new()
 	{
 		GameObject block = Obj(name);
 		block.AddComponent<Renderer>();
 		block.AddComponent<Detonator>();
 		Box(block, 2.8f, 1.8f, 2);
-		block.AddComponent<BlockController>().lives = lives;
+		setup(block.AddComponent<T>());
 		return Host.Prefab(block);
 	}
 
+	static GameObject Block(string name, int lives) { return Block<BlockController>(name, b => b.lives = lives); }
+
 	static GameObject PBlock(string name, GameObject powerup)
 	{
-		GameObject block = Obj(name);
-		block.AddComponent<Renderer>();
-		block.AddComponent<Detonator>();
-		Box(block, 2.8f, 1.8f, 2);
-		var controller = block.AddComponent<BlockPController>();
-		controller.powerup = powerup;
-		controller.isFrog = powerup.name == "Ball";
-		return Host.Prefab(block);
+		return Block<BlockPController>(name, b => { b.powerup = powerup; b.isFrog = powerup.name == "Ball"; });
 	}
 
 	static GameObject Powerup(int type)
