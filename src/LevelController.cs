@@ -22,7 +22,7 @@ public class LevelController : MonoBehaviour {
 	}
 
 	// horSize x verSize blocks at level 1; each side grows by numBlocksIncPerLevel a level, up to MaxHorSize x maxVerSize.
-	public virtual void LayLevel() {
+	private void LayLevel() {
 		int growth = (GUISettingss.level - 1) * GUISettingss.numBlocksIncPerLevel;
 		int columns = Mathf.Min(GUISettingss.horSize + growth, GUISettingss.MaxHorSize);
 		int rows = Mathf.Min(GUISettingss.verSize + growth, GUISettingss.maxVerSize);
