@@ -52,7 +52,7 @@ namespace UnityEngine
 		/// <summary>Loads a scene at once: what the engine does at start and at the end of a frame after LoadLevel.</summary>
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject o in objects.Where(o => o.live && o.transform.parent == null && !o.kept).ToList()) Kill(o);
+			foreach (GameObject o in objects.Where(o => !o.destroyed && o.transform.parent == null && !o.kept).ToList()) Kill(o);
 			objects.RemoveAll(o => o.destroyed);
 			Application.loadedLevelName = name;
 			Time.levelLoadTime = Time.time;
@@ -60,14 +60,13 @@ namespace UnityEngine
 			loading = true;
 			try { sceneBuilder(name); }
 			finally { loading = false; }
-			foreach (GameObject o in objects.Skip(first).Where(o => o.live).ToList())
+			foreach (GameObject o in objects.Skip(first).Where(o => !o.destroyed).ToList())
 				foreach (MonoBehaviour m in o.components.OfType<MonoBehaviour>().ToList()) Send(m, "Awake");
 		}
 
 		/// <summary>Takes an object and its children out of the scene: a prefab, which Find does not see.</summary>
 		public static GameObject Prefab(GameObject o)
 		{
-			o.inScene = false;
 			objects.Remove(o);
 			foreach (Transform child in o.transform) Prefab(child.gameObject);
 			return o;
@@ -117,7 +116,7 @@ namespace UnityEngine
 
 		internal static IEnumerable<T> Components<T>() where T : Component
 		{
-			return objects.Where(o => o.live).SelectMany(o => o.components.OfType<T>()).ToList();
+			return objects.Where(o => !o.destroyed).SelectMany(o => o.components.OfType<T>()).ToList();
 		}
 
 		static void Kill(GameObject o)

@@ -38,7 +38,7 @@ namespace UnityEngine
 	{
 		public string tag = "Untagged";
 		internal readonly List<Component> components = new List<Component>();
-		internal bool kept, inScene = true;
+		internal bool kept;
 		public Transform transform { get; private set; }
 
 		public GameObject() : this("New Game Object") { }
@@ -55,17 +55,15 @@ namespace UnityEngine
 			T c = new T();
 			c.gameObject = this;
 			components.Add(c);
-			if (!Host.loading && inScene && c is MonoBehaviour m) Host.Send(m, "Awake");
+			if (!Host.loading && c is MonoBehaviour m) Host.Send(m, "Awake");
 			return c;
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
 
-		internal bool live { get { return inScene && !destroyed; } }
-
-		public static GameObject Find(string name) { return Host.objects.FirstOrDefault(o => o.live && o.name == name); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.objects.Where(o => o.live && o.tag == tag).ToArray(); }
+		public static GameObject Find(string name) { return Host.objects.FirstOrDefault(o => !o.destroyed && o.name == name); }
+		public static GameObject[] FindGameObjectsWithTag(string tag) { return Host.objects.Where(o => !o.destroyed && o.tag == tag).ToArray(); }
 	}
 
 	public class Component : Object

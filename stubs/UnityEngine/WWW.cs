@@ -34,7 +34,6 @@ namespace UnityEngine
 			catch (Exception e) { failure = e.Message; }
 		}
 
-		public bool isDone { get { return task.IsCompleted; } }
 		/// <summary>Null on success; the answer's status or the failure otherwise.</summary>
 		public string error { get { Wait(); return failure; } }
 		public string text { get { Wait(); return body; } }
