@@ -76,7 +76,6 @@ namespace UnityEngine
 		public static void Frame()
 		{
 			Time.time = (float)(frame * (double)FrameTime);
-			Time.deltaTime = FrameTime;
 			StartNew();
 			List<MonoBehaviour> all = Behaviours().ToList();
 			foreach (MonoBehaviour m in all) Send(m, "Update");
@@ -252,7 +251,7 @@ namespace UnityEngine
 	{
 		internal static float levelLoadTime;
 		public static float time { get; internal set; }
-		public static float deltaTime { get; internal set; } = Host.FrameTime;
+		public static float deltaTime { get { return Host.FrameTime; } }
 		public static float timeScale = 1;
 		public static float timeSinceLevelLoad { get { return time - levelLoadTime; } }
 	}
