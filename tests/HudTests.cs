@@ -70,6 +70,11 @@ public class HudTests
 		Play.Frames(1);
 		Assert.DoesNotContain("<leftButton>", GUI.drawn);
 		Assert.DoesNotContain("<rightButton>", GUI.drawn);
+		Input.SetTouch(100, 100);
+		Play.Frames(1);
+		Input.Lift();
+		Play.Frames(1);
+		Assert.False(Shows("Touch the left or right side of the screen"));
 		Assert.Empty(Host.errors);
 	}
 }

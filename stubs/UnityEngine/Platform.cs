@@ -38,7 +38,13 @@ namespace UnityEngine
 			down.Add("mouse 0");
 			GUI.click = new Vector2(x, Screen.height - y);
 		}
-		public static void SetTouch(float x, float y) { touches.Clear(); touches.Add(new Touch { position = new Vector2(x, y) }); }
+		// As Unity simulates the mouse with touches: a touch that begins is also a click at that point.
+		public static void SetTouch(float x, float y)
+		{
+			if (touches.Count == 0) Click(x, y);
+			touches.Clear();
+			touches.Add(new Touch { position = new Vector2(x, y) });
+		}
 		public static void Lift() { touches.Clear(); }
 
 		internal static void EndFrame() { down.Clear(); GUI.click = null; }
