@@ -38,8 +38,10 @@ public class Analytiks : MonoBehaviour
 	
 	public virtual void  Start()
 	{
-		// Set before the platform checks so that only the Windows branch needs to override it.
+		// Set before the platform checks so that only the Windows branch needs to override them; a
+		// platform with no branch of its own keeps the backlog in the persistent data folder.
 		separator = "/";
+		logspath = Application.persistentDataPath;
 		if (Application.platform == RuntimePlatform.OSXEditor)
 		{
 			logspath = Environment.GetFolderPath(Environment.SpecialFolder.Personal)+"/Library/Application Support/quabeTix Games/"+gameName+"/Logs";
@@ -233,15 +235,15 @@ public class Analytiks : MonoBehaviour
 		date = DateTime.Now.ToString("yyyy-MM-dd");
 		timestamp = (DateTime.Now.ToString("yyyy-MM-dd h:mm:ss ") + timeZone);
 		
-		// The firstrun field is added only when the stored run count is above 1.
-		if (runs > 1)
+		// The firstrun field is added only while the stored run count is at most 1.
+		if (runs <= 1)
 		{
 			form.AddField("firstrun", "1");
 		}
 		
 		// The first event of a new day, including the first while logDate is unset, also sends
-		// totalsessions, stores the day under "LastDay" and empties the backlog before the
-		// response arrives.
+		// totalsessions, stores the day under "LastDay" and empties the backlog once the upload
+		// has succeeded.
 		if (logDate != date)
 		{
 			form.AddField("totalsessions", totalsessions + "");
@@ -249,8 +251,9 @@ public class Analytiks : MonoBehaviour
 			www = post;
 			logDate = date;
 			PlayerPrefs.SetString("LastDay", logDate);
-			File.WriteAllText(logspath+separator+"lastsent.txt", "");
 			yield return www;
+			if (www.error == null)
+				File.WriteAllText(logspath+separator+"lastsent.txt", "");
 		}
 		
 		else

@@ -97,18 +97,18 @@ public class BallController : MonoBehaviour
 			rot.eulerAngles = euler;
 			currFrog.transform.localRotation = rot;
 		}
-		StartCoroutine(changeFrog());
+		StartCoroutine("changeFrog");
 	}
 	
 	/// <summary>
-	/// Every changeTime seconds, loads the next stage unless the ball is parked; the counter does
-	/// not move while parked, and the loop ends once currFrogN reaches stages.Length.
+	/// Every changeTime seconds, loads the next stage unless the ball is parked or big; the counter
+	/// does not move meanwhile, and the loop ends once currFrogN reaches stages.Length.
 	/// </summary>
 	public virtual IEnumerator changeFrog()
 	{
 		while (currFrogN < stages.Length)
 		{
-			if (GUISettingss.isStarting == false)
+			if (GUISettingss.isStarting == false && isSizePowerup == false)
 			{
 				LoadFrog(stages[currFrogN]);
 				currFrogN++;
@@ -160,7 +160,7 @@ public class BallController : MonoBehaviour
 			if (GUISettingss.isStarting)
 			{
 				// A grown ball is rebuilt as stage 0 with every flag cleared, and the growth timer
-				// restarts.
+				// restarts in place of the one still running.
 				if (currFrogN > 1)
 				{
 					Destroy(currFrog);
@@ -179,7 +179,8 @@ public class BallController : MonoBehaviour
 					euler.y = (float) (yRot);
 					rot.eulerAngles = euler;
 					currFrog.transform.localRotation = rot;
-					StartCoroutine(changeFrog());
+					StopCoroutine("changeFrog");
+					StartCoroutine("changeFrog");
 				}
 				// Re-aims at the spider every parked frame, using the spider found in Start.
 				direction = (spider.transform.position - transform.position).normalized;

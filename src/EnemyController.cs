@@ -30,7 +30,7 @@ public class EnemyController : MonoBehaviour
 	private float idleTimer;						// used to check how much time until next idle animation is played.
 	private float idleOffsetTime;					// used to know how much time elapsed since the last idle animation.
 	private float changeDirTime;					// used to know how much time has elapsed since the change direction event.
-	private float currHeight;						// gets the current height for the spider's just. This is used to see if the enemy jumps too high.
+	private float currHeight;						// the height at which the spider's jump started. This is used to see if the enemy jumps too high.
 	private float fallSpeed;						// controls the speed at which the enemy falls.
 	private bool isFalling;							// used to determine if the enemy has fallen off a platform and needs to fall back up to the ground.
 	private bool isClimbing;						// used to know if the enemy is climbing to the next level
@@ -91,7 +91,7 @@ public class EnemyController : MonoBehaviour
 		// Idle timing is measured from this moment.
 		idleOffsetTime = Time.time;
 		changeDirTime = 0;
-		// The jump height limit is measured from this height.
+		// The jump height limit is measured from this height until a jump starts.
 		currHeight = transform.position.y;
 		
 		isActive = true;
@@ -239,6 +239,7 @@ public class EnemyController : MonoBehaviour
 							transform.position = transform.position + direction*Time.deltaTime*speed;
 						} else if(Physics.Raycast(transform.position+direction*4, -Vector3.up, bellowRayLength) && Physics.Raycast(transform.position-direction, -Vector3.up, bellowRayLength)){ // platform is too close! jump to catch on.
 							isJumping = true;
+							currHeight = transform.position.y;
 							soundPlayer.PlayFallSound();
 							GetComponent<Animation>().CrossFade("Jump");
 						} else{ // there is no floor to walk on. *(he WILL fall off the edge!)
@@ -312,13 +313,13 @@ public class EnemyController : MonoBehaviour
 				
 				//Rotation to turn around and other things..
 				if(isRotating){
-					// Climbing tilts the enemy until its x angle passes 270, then points it
-					// straight up and ends level checks.
+					// Climbing tilts the enemy from 0 down through 360 until its x angle passes 270,
+					// then points it straight up and ends level checks.
 					if(isClimbing){
 						Vector3 _climbAngles = transform.eulerAngles;
 						_climbAngles.x = _climbAngles.x - Time.deltaTime * rotSpeed*0.55f;
 						transform.eulerAngles = _climbAngles;
-						if(transform.eulerAngles.x > 270){
+						if((_climbAngles.x + 360) % 360 <= 270){
 							Vector3 _climbEnd = transform.eulerAngles;
 							_climbEnd.x = 270;
 							transform.eulerAngles = _climbEnd;

@@ -94,14 +94,14 @@ public class FrogAnimController : MonoBehaviour
 				}else if(PlayerController.movementTo == "forward"){
 					if(!isForward){
 						GetComponent<Animation>()["Balanceo"].normalizedTime = 0f;
-						// A forward sway plays the same clip backwards.
+						// A forward sway plays the same clip backwards, so its time goes below zero.
 						GetComponent<Animation>()["Balanceo"].speed = -animationSpeed;
 						isForward = true;
 						isBackwards = false;
 						isBalanceStop = false;
 						GetComponent<Animation>().CrossFade("Balanceo");
 					}
-					if((GetComponent<Animation>()["Balanceo"].normalizedTime > 0.15f)&&(!isBalanceStop)){
+					if((GetComponent<Animation>()["Balanceo"].normalizedTime < -0.15f)&&(!isBalanceStop)){
 						GetComponent<Animation>().Stop();
 						isBalanceStop = true;
 					}

@@ -47,13 +47,13 @@ public class FrogController : MonoBehaviour
 	public void Update () {
 		
 		if((spider != null)&&(rightEye != null)&&(leftEye != null)){ // IN CASE THE ENEMY GETS DELETED.. THIS KEEPS THINGS OK
-			// The angle uses the spider's world position, not its position relative to the eyes.
-			vectAngle = Vector3.Angle(eyes.forward, spider.transform.position);
+			// The angle uses the spider's position relative to the eyes.
+			vectAngle = Vector3.Angle(eyes.forward, spider.transform.position - eyes.position);
 			if(vectAngle <= maxVisionAngle){
 				rightEye.LookAt(spider.transform);
 				leftEye.LookAt(spider.transform);
 			}else if(vectAngle <= 90){
-				lookVector = spider.transform.position - eyes.forward*5;
+				lookVector = spider.transform.position - eyes.position - eyes.forward*5;
 				// Within 90 degrees the eyes follow a point five units ahead, offset toward the
 				// spider by 5 times the tangent.
 				frontView.position = eyes.position+eyes.forward*5+lookVector.normalized*5*tanValue;
@@ -64,8 +64,8 @@ public class FrogController : MonoBehaviour
 			}else{
 				// Beyond 90 degrees the sign of the dot product with the eyes' right vector picks
 				// which side the offset points to.
-				dotProd = Vector3.Dot(spider.transform.position, eyes.right);
-				lookVector = spider.transform.position - eyes.forward*5;
+				dotProd = Vector3.Dot(spider.transform.position - eyes.position, eyes.right);
+				lookVector = spider.transform.position - eyes.position - eyes.forward*5;
 				frontView.position = eyes.position+eyes.forward*5+lookVector.normalized*5*tanValue*Mathf.Sign(dotProd);
 				rightEye.LookAt(frontView);
 				leftEye.LookAt(frontView);

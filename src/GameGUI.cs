@@ -185,7 +185,7 @@ public class GameGUI : MonoBehaviour {
 			if (!GUIAbout.coincharged && GUIAbout.koins > 0 && GUISettingss.lives==3 && prevlives==4)
 				StartCoroutine(checkPPPRegister());
 
-			if (GUISettingss.lives == 0)
+			if (GUISettingss.lives == 0 && prevlives != 0)
 				StartCoroutine(gameOver());
 		}else
 			if (GUISettingss.lives == 3)

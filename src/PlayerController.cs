@@ -261,7 +261,13 @@ public class PlayerController : MonoBehaviour {
                     movementTo = "back";
                 }
                 if (centerRect.Contains(touch.position))
+                {
+                    // A jump alone: the gnome stops walking.
+                    direction = 0;
+                    instanceOb.GetComponent<Animation>().CrossFade("Idle 1 (principal)");
+                    soundPlayer.StopSound();
                     movementTo = "jump";
+                }
             }
             else
             {

@@ -27,7 +27,11 @@ public class Shell : MonoBehaviour {
 	
 	public static string shell(string filename, string arguments)
 	{
-		var p = shellp(filename, arguments);
+		using var p = shellp(filename, arguments);
+		// The program gets no input, and its error output is read and dropped so that it never
+		// fills its pipe.
+		p.StandardInput.Close();
+		p.BeginErrorReadLine();
 	
 	    // Reading to the end blocks until the process closes its output, before waiting for it to
 	    // exit.

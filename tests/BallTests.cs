@@ -79,6 +79,14 @@ public class BallTests
 		Assert.Equal("Toad0(Clone)", Stage(ball).name);
 		Host.Run(15.1f);
 		Assert.Equal("Toad1(Clone)", Stage(ball).name);
+
+		// Parked again with a stage still to come, then released: the timer starts over, and only once.
+		GUISettingss.isStarting = true;
+		Play.Frames(1);
+		Assert.Equal("Toad0(Clone)", Stage(ball).name);
+		GUISettingss.isStarting = false;
+		Host.Run(15.1f);
+		Assert.Equal("Toad1(Clone)", Stage(ball).name);
 		Host.Run(15);
 		Assert.Equal("Toad2(Clone)", Stage(ball).name);
 		Assert.Empty(Host.errors);

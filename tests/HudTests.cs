@@ -162,7 +162,8 @@ public class HudAnalyticsTests
 			Play.Start("Game");
 			Play.Frames(3);
 			string[] lines = File.ReadAllLines(log);
-			Assert.Contains(lines, l => l.StartsWith("analytics.baknogames.com/log.php ") && l.Contains("event=Start+Game"));
+			// No run count is stored: this is the first run.
+			Assert.Contains(lines, l => l.StartsWith("analytics.baknogames.com/log.php ") && l.Contains("event=Start+Game") && l.Contains("firstrun=1"));
 			Assert.Contains(lines, l => l.StartsWith("analytics.baknogames.com/report_device.php ") && l.Contains("op=set"));
 			Assert.Empty(Host.errors);
 		}
@@ -172,6 +173,7 @@ public class HudAnalyticsTests
 	[Fact]
 	public void TheBacklogKeptWhileTheServerIsDownGoesWithTheNextEventAndANewDayEmptiesIt()
 	{
+		if (File.Exists(backlog)) File.Delete(backlog);
 		Play.Start("Game");
 		Play.Frames(3);
 		Assert.Equal(Path.GetDirectoryName(backlog), Analytiks.logspath);
@@ -192,9 +194,15 @@ public class HudAnalyticsTests
 			Log("New Day");
 			Assert.Contains(File.ReadAllLines(log), l => l.Contains("event=New+Day") && l.Contains(entries));
 			Assert.Equal("", File.ReadAllText(backlog));
-			Assert.Empty(Host.errors);
 		}
 		finally { server.Kill(); server.WaitForExit(); }
+
+		// A new day whose upload fails keeps the records that were waiting.
+		Log("Down");
+		Analytiks.logDate = "2000-01-01";
+		Log("Down Again");
+		Assert.Matches("^N/A,0,Down,.*;N/A,0,Down Again,.*;$", File.ReadAllText(backlog));
+		Assert.Empty(Host.errors);
 	}
 
 	[Fact]

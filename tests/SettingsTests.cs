@@ -186,8 +186,8 @@ public class CameraFixAndShellTests
 	[Fact]
 	public async System.Threading.Tasks.Task ShellReturnsAProgramsOutputAndShellpHandsItsStreamsOver()
 	{
-		// Its input stays open and unread: a program that waited on it would hang the test, so it runs with a limit.
-		var run = System.Threading.Tasks.Task.Run(() => Shell.shell("sh", "-c \"echo out; echo err >&2\""));
+		// A program that waited on its input, or on a full error pipe, would hang the test, so it runs with a limit.
+		var run = System.Threading.Tasks.Task.Run(() => Shell.shell("sh", "-c \"cat; head -c 200000 /dev/zero >&2; echo out\""));
 		Assert.Equal("out\n", await run.WaitAsync(TimeSpan.FromSeconds(10)));
 		using Process p = Shell.shellp("cat", "");
 		p.StandardInput.Write("toad");

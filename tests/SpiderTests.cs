@@ -114,11 +114,15 @@ public class SpiderTests
 	public void JumpsAShortGapWithTheFallSound()
 	{
 		Land(-8, -14, -5);
-		Block(-4, -1);
+		Block(-4, 10);
+		spider.maxJumpHeight = 1;
 		Assert.True(Play.Until(() => spider.transform.position.x > -3, 3));
 		Assert.InRange(spider.transform.position.y, -24.5f, -23.5f);
 		Assert.True(spider.direction.x > 0 && Anim.IsPlaying("Jump"));
 		Assert.Contains("SpiderFall", Play.Sounds);
+		// The jump rises no higher than maxJumpHeight above where it started, though the spider fell there.
+		Assert.True(Play.Until(() => spider.transform.position.x > 8, 5));
+		Assert.InRange(spider.transform.position.y, -24.5f, -23.49f);
 		Assert.Empty(Host.errors);
 	}
 
@@ -175,6 +179,28 @@ public class FrogLooksTests
 	}
 
 	[Fact]
+	public void EyesTurnByWhereTheSpiderIsFromTheToadWhereverTheToadIs()
+	{
+		Play.Start("Game");
+		Play.Frames(5);
+		var spider = Play.Find<EnemyController>("Spider(Clone)");
+		spider.isActive = false;
+		Transform toad = Object.Instantiate(Ball.stages[1], Vector3.zero, Quaternion.identity).transform;
+		Transform eye = toad.Find("Cuerpo").Find("Ojos").Find("Ojo Der");
+		// In sight, at the edge of sight, and behind on either side of a toad that faces +z.
+		Vector3 Look(Vector3 at, Vector3 offset)
+		{
+			toad.position = at;
+			spider.transform.position = at + offset;
+			Play.Frames(1);
+			return eye.forward;
+		}
+		foreach (Vector3 offset in new[] { new Vector3(1, 1, 5), new Vector3(5, 1, 0.5f), new Vector3(-2, 1, -5), new Vector3(3, 1, -5) })
+			Assert.Equal(Look(Vector3.zero, offset), Look(new Vector3(12, -6, -10), offset), Near(1e-3f));
+		Assert.Empty(Host.errors);
+	}
+
+	[Fact]
 	public void BitingToadOpensAsTheSpiderNears()
 	{
 		Play.Start("Game");
@@ -199,6 +225,10 @@ public class FrogLooksTests
 	public void StartingToadSwaysWithTheGnome()
 	{
 		Play.Start("Game");
+		// A slow walk and tilt, so the mushroom eases back upright for longer than a sway lasts.
+		PlayerController player = Play.Find<PlayerController>("Player");
+		player.tiltSpeed = 20;
+		player.speed = 5;
 		Play.Frames(5);
 		Animation anim = GameObject.Find("Toad0(Clone)").GetComponent<Animation>();
 		Assert.True(anim.IsPlaying("Idle"));
@@ -207,9 +237,12 @@ public class FrogLooksTests
 		Assert.Equal(0.5f, anim["Balanceo"].speed);
 		Play.Frames(20);
 		Assert.False(anim.IsPlaying("Balanceo"));
+		Play.Frames(40);
 		Input.Release("right");
 		Assert.True(Play.Until(() => anim.IsPlaying("Balanceo"), 0.1f));
 		Assert.Equal(-0.5f, anim["Balanceo"].speed);
+		Assert.True(Play.Until(() => !anim.IsPlaying("Balanceo"), 0.35f));
+		Assert.Equal("forward", PlayerController.movementTo);
 		Assert.True(Play.Until(() => anim.IsPlaying("Idle"), 1));
 		Assert.Empty(Host.errors);
 	}

@@ -29,6 +29,7 @@ namespace UnityEngine
 		class Routine
 		{
 			public MonoBehaviour owner;
+			public string name;
 			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object wait;
 			public float resumeAt;
@@ -156,16 +157,23 @@ namespace UnityEngine
 			Console.Error.WriteLine(ex);
 		}
 
-		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator e)
+		internal static void StartCoroutine(MonoBehaviour owner, IEnumerator e, string name = null)
 		{
-			var r = new Routine { owner = owner };
+			var r = new Routine { owner = owner, name = name };
 			r.stack.Push(e);
 			routines.Add(r);
 			Step(r);
 		}
 
+		// Ends the owner's coroutines that were started by this name.
+		internal static void StopCoroutine(MonoBehaviour owner, string name)
+		{
+			routines.RemoveAll(r => r.owner == owner && r.name == name);
+		}
+
 		static bool Ready(Routine r)
 		{
+			if (!routines.Contains(r)) return false;
 			if (r.owner.destroyed) { routines.Remove(r); return false; }
 			if (r.wait is WWW www) www.Wait();
 			return Time.time >= r.resumeAt;

@@ -52,9 +52,9 @@ namespace UnityEngine
 			{
 				s.time += deltaTime * s.speed;
 				WrapMode mode = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
-				if (mode == WrapMode.Loop) s.time = ((s.time % s.length) + s.length) % s.length;
-				else if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, s.length);
-				else if (s.time >= s.length || s.time < 0) Stop(s);
+				// A looping state's time runs on, as in Unity: only its sampling, which is not shown, wraps.
+				if (mode == WrapMode.ClampForever) s.time = Mathf.Clamp(s.time, 0, s.length);
+				else if (mode != WrapMode.Loop && (s.time >= s.length || s.time < 0)) Stop(s);
 			}
 		}
 

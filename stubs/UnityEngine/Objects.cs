@@ -95,6 +95,9 @@ namespace UnityEngine
 	{
 		internal bool started;
 		public void StartCoroutine(IEnumerator routine) { Host.StartCoroutine(this, routine); }
+		// By name, as Unity does: only such coroutines can be stopped by that name.
+		public void StartCoroutine(string methodName) { Host.StartCoroutine(this, (IEnumerator)GetType().GetMethod(methodName).Invoke(this, null), methodName); }
+		public void StopCoroutine(string methodName) { Host.StopCoroutine(this, methodName); }
 	}
 
 	public class Transform : Component, IEnumerable
