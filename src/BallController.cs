@@ -76,10 +76,10 @@ public class BallController : MonoBehaviour
 	public virtual void  Start()
 	{
 		// Base speed 30 plus 5 per selected level, so selectionLevel 2 gives 40.
-		speed = 30 + (GUISettingss.selectionLevel) * 5;
+		speed = 30 + GUISettingss.selectionLevel * 5;
 		isEndStage = false;
 		isRelased = false;
-		soundPlayer = (BallAudioController) GetComponent(typeof(BallAudioController));
+		soundPlayer = GetComponent<BallAudioController>();
 		spider = GameObject.Find("Spider(Clone)");
 		offsetTime = Time.time;
 		// With no stages, currFrog stays null and changeFrog exits at once, because 0 < 0 is
@@ -87,13 +87,12 @@ public class BallController : MonoBehaviour
 		if (stages.Length > 0)
 		{
 			currFrogN = 1;
-			currFrog = (GameObject) Instantiate(stages[0], transform.position, transform.rotation);
+			currFrog = Instantiate(stages[0], transform.position, transform.rotation);
 			currFrog.transform.parent = transform;
 			currFrog.transform.localPosition = new Vector3(0, -1.8f, 0);
-			int yRot = 260;
 			Quaternion rot = currFrog.transform.localRotation;
-			Vector3 euler = (Vector3) rot.eulerAngles;
-			euler.y = (float) (yRot);
+			Vector3 euler = rot.eulerAngles;
+			euler.y = 260;
 			rot.eulerAngles = euler;
 			currFrog.transform.localRotation = rot;
 		}
@@ -120,13 +119,12 @@ public class BallController : MonoBehaviour
 	public virtual void  LoadFrog(GameObject nFrog)
 	{
 		Destroy(currFrog);
-		currFrog = (GameObject) Instantiate(nFrog, transform.position, transform.rotation);
+		currFrog = Instantiate(nFrog, transform.position, transform.rotation);
 		currFrog.transform.parent = transform;
 		currFrog.transform.localPosition = new Vector3(0, -1.8f, 0);
-		int yRot = 180;
 		Quaternion rot = currFrog.transform.localRotation;
-		Vector3 euler = (Vector3) rot.eulerAngles;
-		euler.y = (float) (yRot);
+		Vector3 euler = rot.eulerAngles;
+		euler.y = 180;
 		rot.eulerAngles = euler;
 		currFrog.transform.localRotation = rot;
 	}
@@ -139,16 +137,15 @@ public class BallController : MonoBehaviour
 		isEndStage = true;
 		Destroy(currFrog);
 		Vector3 pPos = Camera.main.WorldToScreenPoint(transform.position);
-		((GameGUI) ((GameObject.Find("GUI")).GetComponent(typeof(GameGUI)))).SetChomp(new Vector2(pPos.x, pPos.y));
-		currFrog = (GameObject) Instantiate(endStage, transform.position, transform.rotation);
+		GameObject.Find("GUI").GetComponent<GameGUI>().SetChomp(new Vector2(pPos.x, pPos.y));
+		currFrog = Instantiate(endStage, transform.position, transform.rotation);
 		soundPlayer.PlayChomp();
 		currFrog.transform.parent = transform;
 		currFrog.transform.localScale = new Vector3(2.2f, 2.2f, 2.2f);
 		currFrog.transform.localPosition = new Vector3(0, -1.8f, 0);
-		int yRot = 180;
 		Quaternion rot = currFrog.transform.localRotation;
-		Vector3 euler = (Vector3) rot.eulerAngles;
-		euler.y = (float) (yRot);
+		Vector3 euler = rot.eulerAngles;
+		euler.y = 180;
 		rot.eulerAngles = euler;
 		currFrog.transform.localRotation = rot;
 	}
@@ -169,14 +166,13 @@ public class BallController : MonoBehaviour
 					isRelased = false;
 					isSizePowerup = false;
 					isSpeedPowerup = false;
-					currFrog = (GameObject) Instantiate(stages[0], transform.position, transform.rotation);
+					currFrog = Instantiate(stages[0], transform.position, transform.rotation);
 					currFrog.transform.parent = transform;
 					currFrog.transform.localScale = new Vector3(2.2f, 2.2f, 2.2f);
 					currFrog.transform.localPosition = new Vector3(0, -1.8f, 0);
-					int yRot = 260;
 					Quaternion rot = currFrog.transform.localRotation;
-					Vector3 euler = (Vector3) rot.eulerAngles;
-					euler.y = (float) (yRot);
+					Vector3 euler = rot.eulerAngles;
+					euler.y = 260;
 					rot.eulerAngles = euler;
 					currFrog.transform.localRotation = rot;
 					StopCoroutine("changeFrog");
@@ -240,7 +236,7 @@ public class BallController : MonoBehaviour
 					// 30 × 1.3 = 39 units per second; z is then flattened to stay in the play
 					// plane.
 					transform.position += direction.normalized * Time.deltaTime * speed * (GUISettingss.ballSpeedFactor + SpeedIncPerLevel * GUISettingss.level);
-					Vector3 pos = (Vector3) transform.position;
+					Vector3 pos = transform.position;
 					pos.z = 0;
 					transform.position = pos;
 					transform.Rotate(rotationVect * Time.deltaTime * rotSpeed);
@@ -250,10 +246,10 @@ public class BallController : MonoBehaviour
 				{
 					// In the end stage, the ball stops travelling, levels its X and Y angles and
 					// spins only about Z.
-					Vector3 angles = (Vector3) transform.eulerAngles;
+					Vector3 angles = transform.eulerAngles;
 					angles.x = 0;
 					transform.eulerAngles = angles;
-					angles = (Vector3) transform.eulerAngles;
+					angles = transform.eulerAngles;
 					angles.y = 0;
 					transform.eulerAngles = angles;
 					transform.Rotate(Vector3.forward * Time.deltaTime * rotSpeed);
@@ -263,7 +259,7 @@ public class BallController : MonoBehaviour
 					endLevelTimer = Time.time - endLevelOffsetTime;
 					if (endLevelTimer % 60 > 3)
 					{
-						StartCoroutine(((LevelController) ((GameObject.Find("Manager")).GetComponent(typeof(LevelController)))).PrepareNewLevel());
+						StartCoroutine(GameObject.Find("Manager").GetComponent<LevelController>().PrepareNewLevel());
 						// Setting the offset to ten times the current time makes the difference
 						// negative; C# % keeps the sign, so the > 3 test then fails and
 						// PrepareNewLevel starts only once.
@@ -306,7 +302,6 @@ public class BallController : MonoBehaviour
 					// contact that is already separating does not flip the ball back.
 					if (Mathf.Sign(normal.y) > 0 && Mathf.Sign(normal.y) != Mathf.Sign(direction.y))
 					{
-						Transform hito = collision.gameObject.transform;
 						direction = Vector3.Reflect(direction, normal.normalized);
 						direction.Normalize();
 					}
@@ -318,11 +313,11 @@ public class BallController : MonoBehaviour
 					// becomes (0.5, 0.866).
 					if (Mathf.Abs(direction.x) > 0.5f && direction.y < 0)
 					{
-						direction.y = (float) 0.866;
+						direction.y = 0.866f;
 						direction.x = 0.5f * Mathf.Sign(direction.x);
 						direction.z = 0;
 					}
-					((PlayerController) ((GameObject.Find("Player")).GetComponent(typeof(PlayerController)))).PlayBounce();
+					GameObject.Find("Player").GetComponent<PlayerController>().PlayBounce();
 					soundPlayer.PlayCroak();
 					direction.z = 0;
 					// Moves the ball 2 units along its new direction so it clears the contact
@@ -338,7 +333,7 @@ public class BallController : MonoBehaviour
 					// moving toward it, so repeated contacts cannot send it back into the wall.
 					if (transform.position.x < collision.transform.position.x + 3)
 					{
-						Vector3 pos = (Vector3) transform.position;
+						Vector3 pos = transform.position;
 						pos.x = collision.transform.position.x + 3;
 						transform.position = pos;
 					}
@@ -355,7 +350,7 @@ public class BallController : MonoBehaviour
 					{
 						if (transform.position.x > collision.transform.position.x - 3)
 						{
-							Vector3 pos = (Vector3) transform.position;
+							Vector3 pos = transform.position;
 							pos.x = collision.transform.position.x - 3;
 							transform.position = pos;
 						}
@@ -372,7 +367,7 @@ public class BallController : MonoBehaviour
 						{
 							if (transform.position.y > collision.transform.position.y - 3)
 							{
-								Vector3 pos = (Vector3) transform.position;
+								Vector3 pos = transform.position;
 								pos.y = collision.transform.position.y - 3;
 								transform.position = pos;
 							}
@@ -395,7 +390,7 @@ public class BallController : MonoBehaviour
 									// active spider gives its score, is moved to y -300, is
 									// deactivated and starts the end-level timer.
 									direction = new Vector3(0, 0, 0);
-									if (((EnemyController) ((GameObject.Find("Spider(Clone)")).GetComponent(typeof(EnemyController)))).isActive == true)
+									if (GameObject.Find("Spider(Clone)").GetComponent<EnemyController>().isActive == true)
 									{
 										if (GUISettingss.isStarting == true)
 										{
@@ -403,11 +398,11 @@ public class BallController : MonoBehaviour
 											isColliding = false;
 										}
 										transform.position = GameObject.Find("Spider(Clone)").transform.position;
-										Vector3 spiderPos = (Vector3) GameObject.Find("Spider(Clone)").transform.position;
+										Vector3 spiderPos = GameObject.Find("Spider(Clone)").transform.position;
 										spiderPos.y = -300;
 										GameObject.Find("Spider(Clone)").transform.position = spiderPos;
-										GUISettingss.score += ((EnemyController) ((GameObject.Find("Spider(Clone)")).GetComponent(typeof(EnemyController)))).score;
-										((EnemyController) ((GameObject.Find("Spider(Clone)")).GetComponent(typeof(EnemyController)))).isActive = false;
+										GUISettingss.score += GameObject.Find("Spider(Clone)").GetComponent<EnemyController>().score;
+										GameObject.Find("Spider(Clone)").GetComponent<EnemyController>().isActive = false;
 										endLevelOffsetTime = Time.time;
 									}
 									SwitchToEndStage();
@@ -442,7 +437,7 @@ public class BallController : MonoBehaviour
 									}
 									if (collision.gameObject.name.IndexOf("Block_") != - 1)
 									{
-										BlockController block = (BlockController) collision.gameObject.GetComponent(typeof(BlockController));
+										BlockController block = collision.gameObject.GetComponent<BlockController>();
 										block.lives = block.lives - 1;
 										GUISettingss.score += block.score;
 										if (block.lives <= 0)
@@ -462,7 +457,7 @@ public class BallController : MonoBehaviour
 											// The character after "PBlock" (index 6) is parsed as
 											// the power-up number; for example, "PBlock2" gives 2.
 											string type = collision.gameObject.name[6].ToString();
-											BlockPController block = (BlockPController) collision.gameObject.GetComponent(typeof(BlockPController));
+											BlockPController block = collision.gameObject.GetComponent<BlockPController>();
 											GUISettingss.score += block.score;
 											block.Explode();
 											soundPlayer.PlayBreak();
@@ -485,7 +480,7 @@ public class BallController : MonoBehaviour
 			}
 			direction.z = 0;
 			{
-				Vector3 pos = (Vector3) transform.position;
+				Vector3 pos = transform.position;
 				pos.z = 0;
 				transform.position = pos;
 			}
