@@ -153,11 +153,11 @@ public class Analytiks : MonoBehaviour
 		
 		// Splits on the single character '/'; exactly two parts keeps the second part cut at '?',
 		// so "a/b?x" gives "b", and any other shape gives "N/A".
-		String[] aLevels = levels.Split(("/")[0]);
+		String[] aLevels = levels.Split('/');
 		
 		if (aLevels.Length == 2)
 		{
-			level = aLevels[1].Split(("?")[0])[0];
+			level = aLevels[1].Split('?')[0];
 		}
 		
 		else
@@ -197,7 +197,6 @@ public class Analytiks : MonoBehaviour
 		String date;
 		String timestamp;
 		WWW post;
-		WWW www;
 		
 		form.AddField("op", "unity");
 		form.AddField("id", id);
@@ -248,11 +247,10 @@ public class Analytiks : MonoBehaviour
 		{
 			form.AddField("totalsessions", totalsessions + "");
 			post = new WWW(url, form);
-			www = post;
 			logDate = date;
 			PlayerPrefs.SetString("LastDay", logDate);
-			yield return www;
-			if (www.error == null)
+			yield return post;
+			if (post.error == null)
 				File.WriteAllText(logspath+separator+"lastsent.txt", "");
 		}
 		
