@@ -30,7 +30,7 @@ public class BlockPController : MonoBehaviour
 			transform.position = _pos;
 			
 			if(GameObject.FindGameObjectsWithTag("Ball").Length < GUISettingss.maxNumberOfBalls){
-			GameObject powBall = Instantiate(powerup, _loc, Quaternion.identity) as GameObject;
+			GameObject powBall = Instantiate(powerup, _loc, Quaternion.identity);
 			BallController _ctrl = powBall.GetComponent(typeof(BallController)) as BallController;
 			// A spawned ball starts moving straight down.
 			_ctrl.direction = new Vector3(0,-1,0);

@@ -94,7 +94,7 @@ public class PlayerController : MonoBehaviour {
 		direction 		= 0;
 
 		//1st ball
-		balls[0] 		= (GameObject)Instantiate(ball, new Vector3(transform.position.x,transform.position.y+0.6f,0), Quaternion.identity);
+		balls[0] 		= Instantiate(ball, new Vector3(transform.position.x,transform.position.y+0.6f,0), Quaternion.identity);
 
 		//powerup related stuff
 		powerUp 		= 0;
@@ -566,7 +566,7 @@ public class PlayerController : MonoBehaviour {
 			if (GUISettingss.lives > 0)
 			{
 				GUISettingss.isStarting = true;
-				balls[0] 		= (GameObject)Instantiate(ball, new Vector3(transform.position.x,0,transform.position.z + .5f), Quaternion.identity);
+				balls[0] 		= Instantiate(ball, new Vector3(transform.position.x,0,transform.position.z + .5f), Quaternion.identity);
 				// Any running power-up is cancelled on respawn so the new ball starts at normal
 				// speed and size.
 				if (powerUp > 0) 
