@@ -6,14 +6,14 @@ public class RandomCamera : MonoBehaviour {
 	public Transform _target;
 	public Transform quabetixLogo;
 	public Transform gameLogo;
-	float time1 = 2f;
-	float time2 = 4f;
+	float randomPointsTime = 2f;
+	float flightTime = 4f;
 	private	Transform[]	markers	=	new	Transform[4];
 	private Vector3[] path = new Vector3[4];
 	
 	private float fraction;
 	private float _speed;
-	private float boundary = 0.66666669f;
+	private float boundary = 2f / 3f;
 	private bool godown = false;
 	
 	public Transform quabetix;
@@ -21,8 +21,7 @@ public class RandomCamera : MonoBehaviour {
 	public Transform games;
 	
 	public virtual void Start () {
-		var i = 0;
-		for (; i < path.Length; i++) {
+		for (var i = 0; i < path.Length; i++) {
 			if (i < 10)
 				path[i] = new Vector3(0, 1.48f, -1f);
 			else
@@ -41,7 +40,7 @@ public class RandomCamera : MonoBehaviour {
 	}
 	
 	public virtual void Update () {
-		if (Time.time < time2) {
+		if (Time.time < flightTime) {
 			transform.position = iTween.PointOnPath(path, fraction);
 			transform.LookAt(_target);
 	
@@ -57,13 +56,13 @@ public class RandomCamera : MonoBehaviour {
 				
 				path[3] = RandomPoint();
 				
-				fraction = 0.33333334f;
+				fraction = 1f / 3f;
 				_speed = speed / GetPathLength();
 				
 				SetMarkers();
 			}
 		} else if (!godown) {
-			// Runs once after time2: hands the logo pieces to physics, each with a random spin.
+			// Runs once after flightTime: hands the logo pieces to physics, each with a random spin.
 			foreach(Transform tr in cubes) {
 				tr.GetComponent<Rigidbody>().isKinematic = false;
 				tr.GetComponent<Rigidbody>().WakeUp();
@@ -100,9 +99,9 @@ public class RandomCamera : MonoBehaviour {
 	}
 	
 	public virtual Vector3 RandomPoint () {
-		// New points are random near the logo only before time1; after that every new point is (0,
-		// 0, -1).
-		if (Time.time < time1) {
+		// New points are random near the logo only before randomPointsTime; after that every new point
+		// is (0, 0, -1).
+		if (Time.time < randomPointsTime) {
 			var x = Random.Range(-0.5f, 0.5f);
 			var y = Random.Range(1.18f, 1.78f);
 			var z = Random.Range(-0.3f, -1f);
