@@ -86,10 +86,10 @@ public class GUISettingss : MonoBehaviour {
 		offy= -50;
 		
 		
-		gameLevel= (new string[]   {
+		gameLevel= new string[] {
 		LanguageManager.GetText("Beginner"),
 		LanguageManager.GetText("Intermediate"),
-		LanguageManager.GetText("Advanced")} );
+		LanguageManager.GetText("Advanced")};
 		
 
 		maxwidth= Screen.width;
